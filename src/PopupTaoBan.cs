@@ -1,4 +1,5 @@
 using MellaTor;
+using NgonNgu = MellaTor.NgonNgu;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;

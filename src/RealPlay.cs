@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using MellaTor;
+using NgonNgu = MellaTor.NgonNgu;
 
 public class RealPlay : MonoBehaviour
 {
@@ -231,6 +232,7 @@ public class RealPlay : MonoBehaviour
 		_objManager.KetThuc(arg.SoXuThayDoi, arg.DanhSachXepHang);
 		SetMatchState(MatchState.KetThuc);
 		ObscuredPrefs.SetFloat ("timePlayer", ObscuredPrefs.GetFloat ("timePlayer") + playedTime);
+		ObscuredPrefs.SetInt ("SoVanDaChoi", ObscuredPrefs.GetInt ("SoVanDaChoi") + 1);
 		ObscuredPrefs.Save ();
 
 		Debug.Log ("Ket thuc van bai");

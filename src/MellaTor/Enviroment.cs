@@ -167,6 +167,7 @@ namespace MellaTor
 
                 if (_turnCount >= _thongSoVanBai.SoNguoiChoi)
                 {
+                    TinhXepHang();
                     KetThucVanBai();
                     break;
                 }
