@@ -14,7 +14,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    static Dictionary<string, string> _shown = new Dictionary<string, string>();
+    static Dictionary<Text, string> _shown = new Dictionary<Text, string>();
     static string _board = "";
 
     public static void Main()
@@ -77,13 +77,13 @@ public static class Program
         string[] parts = rest.Split(' ', 2);
         GameObject obj = Find(parts[0]);
         string value = parts.Length > 1 ? parts[1] : "";
-        if (obj.GetComponentsOf<Toggle>()) obj.GetComponent<Toggle>().isOn = value == "on" || value == "true" || value == "1";
-        else if (obj.GetComponentsOf<Slider>()) obj.GetComponent<Slider>().value = float.Parse(value, CultureInfo.InvariantCulture);
+        if (Has<Toggle>(obj)) obj.GetComponent<Toggle>().isOn = value == "on" || value == "true" || value == "1";
+        else if (Has<Slider>(obj)) obj.GetComponent<Slider>().value = float.Parse(value, CultureInfo.InvariantCulture);
         else obj.GetComponent<Dropdown>().value = int.Parse(value);
     }
 
     /// <summary>Whether the object holds that control, without adding one.</summary>
-    static bool GetComponentsOf<T>(this GameObject obj) where T : Component
+    static bool Has<T>(GameObject obj) where T : Component
     {
         return UnityEngine.Object.FindObjectsOfType(typeof(T)).Any(c => ((Component)c).gameObject == obj);
     }
@@ -107,15 +107,11 @@ public static class Program
 
     public static void PrintChanges()
     {
-        List<Text> texts = UnityEngine.Object.FindObjectsOfType(typeof(Text)).Cast<Text>().ToList();
-        Dictionary<string, string> shown = new Dictionary<string, string>();
-        foreach (Text text in texts.Where(t => !OnBoard(t)))
+        Dictionary<Text, string> shown = new Dictionary<Text, string>();
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType(typeof(Text)).Cast<Text>().Where(t => t.text != "" && !OnBoard(t)))
         {
-            string label = Label(text);
-            if (text.text == "" || shown.ContainsKey(label + "#" + text.GetHashCode())) continue;
-            string key = label + "#" + text.GetHashCode();
-            shown[key] = text.text;
-            if (!_shown.TryGetValue(key, out string old) || old != text.text) Console.WriteLine(label + ": " + text.text);
+            shown[text] = text.text;
+            if (!_shown.TryGetValue(text, out string old) || old != text.text) Console.WriteLine(Label(text) + ": " + text.text);
         }
         _shown = shown;
 

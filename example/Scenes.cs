@@ -158,7 +158,7 @@ public static class Scenes
                 Tao("Body", avatar).AddComponent<Image>();
                 Chu("TenText", avatar);
                 Chu("ChipText", avatar);
-                Tao("Emotion", avatar).AddComponent<Image>();
+                Tao("Emotion", avatar, false).AddComponent<Image>();
                 Tao("Border", avatar);
                 Chu("ChatText", Tao("Chat", player));
             }

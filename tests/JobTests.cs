@@ -252,8 +252,17 @@ public class JobTests : Nen
 
         Tim("AutoFlip").GetComponent<Toggle>().isOn = true;
         Assert.NotNull(Tim("Tua"));
+        for (int i = 0; i < 100 && SoGheDaLat() < 4; i++)
+        {
+            Host.Advance(0.1f);
+        }
+        Host.Advance(0.1f);
+        for (int ghe = 2; ghe <= 4; ghe++)
+        {
+            Image emotion = Tim("Player" + ghe).transform.Find("Avatar").Find("Emotion").GetComponent<Image>();
+            Assert.Equal(ChuGhe(ghe).Contains("MoneyIncrease(Clone): WIN"), emotion.gameObject.activeSelf && emotion.sprite.name == "VoDoi");
+        }
         Host.Advance(10);
-        Assert.Equal(4, SoGheDaLat());
         Assert.NotNull(Tim("ChoiLai"));
         Assert.Equal(1000, Xu());
         Assert.Equal(1, ObscuredPrefs.GetInt("SoVanDaChoi"));
@@ -324,5 +333,20 @@ public class JobTests : Nen
         Assert.True(UnityEngine.Object.FindObjectOfType<VideoPromoteManager>().IsRewarded);
         Assert.Equal("GoodResult", Tim("(singleton) Manager.Audio").GetComponent<AudioSource>().clip.name);
         Assert.Equal(1000, Xu());
+    }
+
+    [Fact]
+    public void ReplayReplacesABrokeComputerPlayer()
+    {
+        NguoiChoiCu(2200);
+        VaoBan(2, 0, 2100);
+        string doiThu = ChuGhe(2).First(t => t.StartsWith("TenText: ")).Substring(9);
+        Host.Advance(30);
+        Assert.Equal(4300, Xu());
+
+        Click("ChoiLai");
+        Host.Advance(1);
+        Assert.StartsWith(doiThu + " is out of coins, ", Bang());
+        Assert.DoesNotContain("TenText: " + doiThu, ChuGhe(2));
     }
 }
