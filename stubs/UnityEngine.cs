@@ -31,8 +31,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject go = original as GameObject;
-            if (go == null) return (T)original.MemberwiseClone();
+            GameObject go = (GameObject)(Object)original;
             GameObject clone = go.Clone(parent, worldPositionStays);
             clone.name = go.name + "(Clone)";
             Host.Wake(clone);
@@ -48,8 +47,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? ((Component)target).gameObject;
-            go.keep = true;
+            ((GameObject)target).keep = true;
         }
 
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -351,7 +349,7 @@ namespace UnityEngine
     {
         /// <summary>The game's version, set in its build file (Directory.Build.props).</summary>
         public static string version { get { return typeof(Application).Assembly.GetName().Version.ToString(2); } }
-        public static string identifier { get { return "com.mellator.game"; } }
+        public static string identifier { get { return "com.example.game"; } }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
     }
 
@@ -407,7 +405,7 @@ namespace UnityEngine
         internal static int sceneIndex, pendingScene = -1;
         static readonly Dictionary<string, MethodInfo> _messages = new Dictionary<string, MethodInfo>();
 
-        public static float time { get; private set; }
+        internal static float time;
 
         /// <summary>Called with a scene's build index when that scene loads: the host builds its objects.</summary>
         public static Action<int> BuildScene;
@@ -490,15 +488,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
-            GameObject go = obj as GameObject;
-            if (go == null)
-            {
-                Component c = (Component)obj;
-                c.gameObject.components.Remove(c);
-                if (c is MonoBehaviour) Send((MonoBehaviour)c, "OnDestroy");
-                c.destroyed = true;
-                return;
-            }
+            GameObject go = (GameObject)obj;
             foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
             foreach (MonoBehaviour m in go.components.OfType<MonoBehaviour>().ToList())
             {
