@@ -287,13 +287,19 @@ public class JobTests : Nen
         Assert.Equal(2, Scene());
     }
 
+    /// <summary>A two-seat match played to its end with a rewarded video ready, made so by the test.</summary>
+    static void VanCoVideo(int kieuChoi, long tienCuoc)
+    {
+        NguoiChoiCu(1000);
+        VaoBan(2, kieuChoi, tienCuoc);
+        Singleton<AdVideoManager>.Instance.MakeVideoReadyForTest();
+        Host.Advance(30);
+    }
+
     [Fact]
     public void VideoDoublesAWin()
     {
-        NguoiChoiCu(1000);
-        VaoBan(2, 0, 100);
-        Singleton<AdVideoManager>.Instance.MakeVideoReadyForTest();
-        Host.Advance(30);
+        VanCoVideo(0, 100);
         Assert.Equal("Win x2 ?", Bang());
         Assert.Equal(900, Xu());
 
@@ -307,10 +313,7 @@ public class JobTests : Nen
     [Fact]
     public void DeclinedVideoLeavesTheSettledCoins()
     {
-        NguoiChoiCu(1000);
-        VaoBan(2, 0, 100);
-        Singleton<AdVideoManager>.Instance.MakeVideoReadyForTest();
-        Host.Advance(30);
+        VanCoVideo(0, 100);
 
         Click("Cancel");
         Host.Advance(1);
@@ -322,10 +325,7 @@ public class JobTests : Nen
     public void VideoWaivesALoss()
     {
         UnityEngine.Random.InitState(1);
-        NguoiChoiCu(1000);
-        VaoBan(2, 1, 3);
-        Singleton<AdVideoManager>.Instance.MakeVideoReadyForTest();
-        Host.Advance(30);
+        VanCoVideo(1, 3);
         Assert.Equal("Lose x0 ?", Bang());
 
         Click("Ok");
