@@ -51,6 +51,7 @@ public class GameObjectManager : MonoBehaviour
     private Text[] _xuTexts;
     private GameObject _mainCanvas;
     private GameObject _laBaiAn;
+    private UnityEngine.Events.UnityAction _anBaiListener;
     private List<GameObject> _baiDaChon = new List<GameObject>();
     private List<GameObject> _boBaiObj = new List<GameObject>();
     private List<GameObject> _danhSachBanTay = new List<GameObject>();
@@ -437,10 +438,13 @@ public class GameObjectManager : MonoBehaviour
             thongBaoTrencBai = _boBaiObj[laBai];
             scaleAnimate = Vector3.one / 2;
             y = -size.y / 4;
+            // The previous hint's listener is removed first, so one tap runs anBai once. A null
+            // anBai throws only when the card is clicked, not here.
+            if (_laBaiAn != null)
+                _laBaiAn.GetComponent<Button>().onClick.RemoveListener(_anBaiListener);
             _laBaiAn = thongBaoTrencBai;
-            // Adds a listener on every call without removing old ones. A null anBai throws only
-            // when the card is clicked, not here.
-            _laBaiAn.GetComponent<Button>().onClick.AddListener(() => { anBai(); });
+            _anBaiListener = () => { anBai(); };
+            _laBaiAn.GetComponent<Button>().onClick.AddListener(_anBaiListener);
         }
 
         GameObject prfAnimationHand = Resources.Load<GameObject>("Prefab/HandAnimate");
@@ -470,6 +474,7 @@ public class GameObjectManager : MonoBehaviour
         if (indexP != 0)
         {
             _tempMatBai.transform.localPosition = Vector3.zero;
+            _tempMatBai.SetActive(true);
             _tempMatBai.GetComponent<Image>().enabled = true;
             _boBaiObj[laBai].transform.localPosition = _backCards[indexP].transform.localPosition;
             _boBaiObj[laBai].transform.localScale = Vector2.one * 2;
@@ -567,7 +572,7 @@ public class GameObjectManager : MonoBehaviour
             {
                 // Turns every played card face down using the deck's sprite. It also hides all
                 // chat bubbles.
-                go.GetComponent<Image>().sprite = _boBaiMiddle.GetComponentInChildren<Image>().sprite;
+                go.GetComponent<Image>().sprite = _boBaiMiddle.GetComponentInChildren<Image>(true).sprite;
             }
         }
 
@@ -837,7 +842,7 @@ public class GameObjectManager : MonoBehaviour
         {
             yield break;
         }
-        yield return !_voiceSources.isPlaying;
+        yield return new WaitUntil(() => !_voiceSources.isPlaying);
 
         if (audio == null)
         {

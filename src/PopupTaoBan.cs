@@ -78,9 +78,10 @@ public class PopupTaoBan : MonoBehaviour {
 		var moneyBet = Config.LevelManager.GetMoneyBet (ObscuredPrefs.GetLong ("playerXu"), kieu);
 
 		// The Chuan type lets the player pick a stake. On return from another type, the slider
-		// position stashed in "mucCuocValueOld" is restored. -1 there means nothing is stashed.
+		// position stashed in "mucCuocValueOld" is restored. -1 there, or no key yet, means
+		// nothing is stashed.
 		if(kieu == KieuChoi.Chuan){
-			if (ObscuredPrefs.GetInt ("mucCuocValueOld") != -1) {
+			if (ObscuredPrefs.GetInt ("mucCuocValueOld", -1) != -1) {
 				ObscuredPrefs.SetInt ("mucCuocValue", ObscuredPrefs.GetInt ("mucCuocValueOld"));
 				SliderMucCuoc.value =  ObscuredPrefs.GetInt ("mucCuocValue");
 			}
@@ -97,7 +98,7 @@ public class PopupTaoBan : MonoBehaviour {
 		}else{
 			// Stash the player's slider position only once, so switching between non-Chuan types
 			// does not overwrite it with maxValue.
-			if (ObscuredPrefs.GetInt ("mucCuocValueOld") == -1) {
+			if (ObscuredPrefs.GetInt ("mucCuocValueOld", -1) == -1) {
 				ObscuredPrefs.SetInt ("mucCuocValueOld", (int)SliderMucCuoc.value);
 			}
 			SliderMucCuoc.value = SliderMucCuoc.maxValue;

@@ -34,7 +34,7 @@ public class SelectAvatarManager : MonoBehaviour
     #region UnityEvent
 
     /// <summary>
-    /// Makes the enabled object the instance. Every enable adds a new set of avatar items to the
+    /// Makes the enabled object the instance. The first enable adds the avatar items to the
     /// content.
     /// </summary>
     private void OnEnable()
@@ -44,6 +44,7 @@ public class SelectAvatarManager : MonoBehaviour
         Button.text = NgonNguFactory.Instance.Start;
         
         Sprite[] avatarSprites = AvatarSprites.GetSprites();
+        if (lastAvatarElement == null)
         for (int i = 0; i < avatarSprites.Length; i++)
         {
             Sprite spriteAvatar = avatarSprites[i];
@@ -70,10 +71,10 @@ public class SelectAvatarManager : MonoBehaviour
     {
         nameAvatar = avatarElement.GetComponent<Image>().sprite.name;
 
-        // The chosen avatar turns half see-through (alpha 150); the previous one goes back to
-        // opaque.
-        avatarElement.GetComponent<Image>().color = new Color32(255, 255, 255, 150);
+        // The previous avatar goes back to opaque; the chosen one, even when it is the same,
+        // turns half see-through (alpha 150).
         lastAvatarElement.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+        avatarElement.GetComponent<Image>().color = new Color32(255, 255, 255, 150);
         borderAvatarElement.transform.localPosition = avatarElement.transform.localPosition;
         lastAvatarElement = avatarElement;
         borderAvatarElement.SetActive(true);

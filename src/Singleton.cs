@@ -15,8 +15,8 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         get
         {
-            // After any instance is destroyed, returns null instead of creating a new object
-            // during shutdown.
+            // Once the application quits, returns null instead of creating a new object during
+            // shutdown.
             if (applicationIsQuitting)
                 return null;
 
@@ -45,7 +45,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
         }
     }
 
-    public void OnDestroy()
+    public void OnApplicationQuit()
     {
         applicationIsQuitting = true;
     }

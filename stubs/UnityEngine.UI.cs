@@ -13,6 +13,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> _calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { _calls.Add(call); }
+        public void RemoveListener(UnityAction call) { _calls.Remove(call); }
         public void RemoveAllListeners() { _calls.Clear(); }
         public void Invoke() { foreach (UnityAction call in _calls.ToArray()) call(); }
     }

@@ -99,6 +99,8 @@ namespace UnityEngine
             return (T)(object)(c ?? AddComponent(typeof(T)));
         }
 
+        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentInChildren<T>(); }
+
         Component FindInChildren(Type type)
         {
             return components.FirstOrDefault(type.IsInstanceOfType)

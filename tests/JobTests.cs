@@ -57,6 +57,10 @@ public class JobTests : Nen
         Assert.Equal("Hãy chọn một ảnh đại diện", Chu("FadeText"));
         GameObject[] avatars = Host.Objects.Where(g => g.activeInHierarchy && g.name == "Avatar(Clone)").ToArray();
         Assert.Equal(4, avatars.Length);
+        GameObject chonAvatar = Tim("SelectAvatar");
+        chonAvatar.SetActive(false);
+        chonAvatar.SetActive(true);
+        Assert.Equal(4, Host.Objects.Count(g => g.activeInHierarchy && g.name == "Avatar(Clone)"));
         avatars[2].GetComponent<Button>().onClick.Invoke();
         Click("StartButton");
         Assert.Equal("Quà chơi lần đầu: 600 Xu", Bang());
@@ -266,12 +270,19 @@ public class JobTests : Nen
         Assert.NotNull(Tim("ChoiLai"));
         Assert.Equal(1000, Xu());
         Assert.Equal(1, ObscuredPrefs.GetInt("SoVanDaChoi"));
+
+        GameObjectManager banChoi = UnityEngine.Object.FindObjectOfType<GameObjectManager>();
+        int soLanAn = 0;
+        banChoi.HienBanTay(0, 0, () => soLanAn++);
+        banChoi.HienBanTay(0, 0, () => soLanAn++);
+        Host.Objects.First(g => g.name == "LaBai(Clone)" && g.GetComponent<Image>().sprite.name == "00").GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(1, soLanAn);
     }
 
     [Fact]
     public void LostMatchDropsARankThenReplayNeedsCoins()
     {
-        UnityEngine.Random.InitState(1);
+        UnityEngine.Random.InitState(2);
         NguoiChoiCu(4550);
         VaoBan(2, 0, 4500);
         Host.Advance(30);
@@ -324,7 +335,7 @@ public class JobTests : Nen
     [Fact]
     public void VideoWaivesALoss()
     {
-        UnityEngine.Random.InitState(1);
+        UnityEngine.Random.InitState(2);
         VanCoVideo(1, 3);
         Assert.Equal("Lose x0 ?", Bang());
 

@@ -39,6 +39,22 @@ public class LuatChoiTests : Nen
         Assert.True(thayDoi[ObscuredPrefs.GetInt("NguoiChoiDauTien")] > 0);
     }
 
+    [Fact]
+    public void ASecondRoundOnTheSameTablePlaysEverySeat()
+    {
+        List<ThongTinNguoiChoi> nguoiChoi = Enumerable.Range(0, 3).Select(i => new ThongTinNguoiChoi(1000, "P" + i, 0)).ToList();
+        EnviromentReal ban = new EnviromentReal(ThongSo(3, 1, 1), nguoiChoi, new List<string>());
+        int soLuotDanh = 0;
+        ban.DanhBaiHandler += (sender, e) => soLuotDanh++;
+
+        for (int van = 1; van <= 2; van++)
+        {
+            IEnumerator danh = ban.DanhBai();
+            while (danh.MoveNext()) { }
+            Assert.Equal(3 * van, soLuotDanh);
+        }
+    }
+
     static int Diem(int a, int b, int c)
     {
         return new HitCard(0, new Vector3(a, b, c)).Score;

@@ -81,6 +81,7 @@ namespace MellaTor
             }
 
             _thuTuXepHang = 1;
+            _turnCount = 0;
 
             _tinhXu = new TinhXu(_thongSoVanBai, _thongTinNguoiChoi, _danhSachXepHang, _danhSachBaiHienTai);
         }
@@ -128,11 +129,12 @@ namespace MellaTor
                 result.Add(i);
             }
 
-            // Each position is swapped with any index in the whole deck, not just the unshuffled
-            // tail; Random.Range with int bounds excludes maxCard, so k stays a valid index.
+            // Each position is swapped with an index of the unshuffled tail, so every order is
+            // equally likely; Random.Range with int bounds excludes maxCard, so k stays a valid
+            // index.
             for (int i = 0; i < maxCard; i++)
             {
-                int k = Random.Range(0, maxCard);
+                int k = Random.Range(i, maxCard);
                 int t = result[i];
                 result[i] = result[k];
                 result[k] = t;
@@ -151,8 +153,7 @@ namespace MellaTor
             
             BatDauVanBai();
 
-            // _turnCount is not reset here, so a second call on the same instance ends the round
-            // after the first turn once the count already reaches SoNguoiChoi.
+            // Init, called by BatDauVanBai, resets _turnCount, so each call plays a full round.
             currentTurn = 0;
 
             while (true)
