@@ -28,14 +28,14 @@ public static class Const
     /// </summary>
     public static ObscuredInt SoVanBaiChoiDeReview = 30;
 
-    public static Color BoiDenLaBai_Nhat = new Color32(210, 210, 210, (byte)255);
-    public static Color BoiDenLaBai_Dam = new Color32(100, 100, 100, (byte)255);
-    public static Color MauTrongSuot = new Color32(255, 255, 255, (byte)0);
-    public static Color MauDoXepHang = new Color32(255, 81, 84, (byte)255);
+    public static Color BoiDenLaBai_Nhat = new Color32(210, 210, 210, 255);
+    public static Color BoiDenLaBai_Dam = new Color32(100, 100, 100, 255);
+    public static Color MauTrongSuot = new Color32(255, 255, 255, 0);
+    public static Color MauDoXepHang = new Color32(255, 81, 84, 255);
     public static Color MauXamXepHang = new Color32(210, 210, 210, 170);
     /// <summary>
     /// German culture formats coins with dot group separators, for example 1.000.000.
     /// </summary>
     public static CultureInfo CultureXu = CultureInfo.CreateSpecificCulture("de-DE") ;
-    public static ObscuredBool PlayGamesDebugLogsEnabled = (ObscuredBool) false;
+    public static ObscuredBool PlayGamesDebugLogsEnabled = false;
 }

@@ -31,13 +31,13 @@ public class DeviceUniqueIdentifier
         // The first call stores the device identifier; later calls reuse the stored value.
         if (id == string.Empty)
         {
-            id = (CodeStage.AntiCheat.ObscuredTypes.ObscuredString) SystemInfo.deviceUniqueIdentifier;
+            id = SystemInfo.deviceUniqueIdentifier;
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("unique", SystemInfo.deviceUniqueIdentifier);
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Save();
         }
 
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.CryptoKey = id.GetEncrypted();
         Debug.Log(": with grind id initialized");
-        return (string) id;
+        return id;
     }
 }

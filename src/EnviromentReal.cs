@@ -226,7 +226,7 @@ public class EnviromentReal : Enviroment
 
         // Waits out the deal animation, which takes three deal intervals per player; with 4
         // players that is 12 times ThoiGianChiaBai.
-        yield return new WaitForSeconds(Const.ThoiGianChiaBai * (int)_thongSoVanBai.SoNguoiChoi * 3f);
+        yield return new WaitForSeconds(Const.ThoiGianChiaBai * _thongSoVanBai.SoNguoiChoi * 3f);
 
         _hanhDongNguoiChoi = ActionHit.Wait;
         currentTurn = _nguoiChoiDauTien;
@@ -258,12 +258,12 @@ public class EnviromentReal : Enviroment
             }
             _turnCount++;
             // Wraps the seat round; with 4 players seat 3 goes to 0.
-            currentTurn = this.currentTurn = ++this.currentTurn % (int)_thongSoVanBai.SoNguoiChoi;
+            currentTurn = ++currentTurn % _thongSoVanBai.SoNguoiChoi;
 
             DoiLuotNguoiChoi(currentTurn);
             // The game ends after one card from each player, so each seat plays exactly once from
             // the first player.
-            if (_turnCount >= (int)_thongSoVanBai.SoNguoiChoi)
+            if (_turnCount >= _thongSoVanBai.SoNguoiChoi)
             {
                 TinhXepHang();
                 KetThucVanBai();
@@ -299,7 +299,7 @@ public class EnviromentReal : Enviroment
         base.ChiaBai();
         // Deals from the highest seat down to seat 0, and each handler gets its own copy of the
         // hand.
-        for (int i = (int)_thongSoVanBai.SoNguoiChoi - 1; i >= 0; --i)
+        for (int i = _thongSoVanBai.SoNguoiChoi - 1; i >= 0; --i)
         {
             ChiaChoPlayer(i, new List<int>(_danhSachBaiHienTai[i]));
             Debug.Log("Ds bai hien tai: " + _danhSachBaiHienTai[i].Count);

@@ -27,7 +27,6 @@ public class HuanChuong : MonoBehaviour {
 	IEnumerator TraoHuanChuong()
     {
 		MedalContent.SetActive(false);
-		MedalType temp = MedalType.BacDauBoiTinhHangNhat;
         for (int i = 0; i < _listHuanChuong.Count; i++)
 		{
 			var h = _listHuanChuong[i];

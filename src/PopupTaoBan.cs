@@ -90,7 +90,7 @@ public class PopupTaoBan : MonoBehaviour {
 			SliderMucCuoc.interactable = true;
 			// The slider value indexes the stake table, so the slider range must stay within
 			// moneyBet's bounds.
-			MucCuocText.text = moneyBet[(int)SliderMucCuoc.value].ToString ("N0", Const.CultureXu);
+			MucCuocText.text = moneyBet[index].ToString ("N0", Const.CultureXu);
 			ObscuredPrefs.SetLong ("moneyBet", moneyBet[index]);
 			ObscuredPrefs.SetInt ("mucCuocValue", index);
 			ObscuredPrefs.SetInt ("mucCuocValueOld", -1);

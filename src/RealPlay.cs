@@ -70,7 +70,6 @@ public class RealPlay : MonoBehaviour
 	private void KhoiTaoAI()
 	{
 		_aiAnalyzes = new List<AILab.Analyze>();
-		int level = Config.LevelManager.MoneyToLevel (ObscuredPrefs.GetLong ("playerXu"));
 		for (int t = 0; t < _thongSoVanBai.SoNguoiChoi; t++) {
 			_aiAnalyzes.Add(new AILab.Analyze(this, t, _playerInfos[t].IdAvt));
 		}
@@ -92,7 +91,7 @@ public class RealPlay : MonoBehaviour
 				// Only the Chuan type replaces broke AI seats. The object is updated in place so
 				// its subscriptions and seat index stay valid.
 				if (xuleftover < 0 && _thongSoVanBai.KieuChoi == KieuChoi.Chuan) {
-					ThongTinNguoiChoi newPlayer = Util.RandomNguoiChoiMoi (t, _playerInfos, (int)_thongSoVanBai.Level);
+					ThongTinNguoiChoi newPlayer = Util.RandomNguoiChoiMoi (t, _playerInfos, _thongSoVanBai.Level);
 					ThongTinNguoiChoi oldplayer = _playerInfos [t];
 					NotiBoard.OpenNoti (oldplayer.Ten + " " + NgonNgu.NgonNguFactory.Instance.Lose + ", " + newPlayer.Ten + " " + NgonNgu.NgonNguFactory.Instance.Replace, ()=>{
 						
@@ -243,10 +242,6 @@ public class RealPlay : MonoBehaviour
 				_aiAnalyzes [t].Action (new AILab.EventHit (AILab.ActionType.VoDoi, 1));
 			}
 					
-		}
-		int[] arrayRank = new int[arg.DanhSachXepHang.Count];
-		for (int t = 0; t < arg.DanhSachXepHang.Count; t++) {
-			arrayRank [t] = arg.DanhSachXepHang [t];
 		}
 	}
 

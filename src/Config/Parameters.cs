@@ -28,24 +28,22 @@ namespace Config
             firstSalary = 600L;
             _Video_Salary = new ObscuredLong[] { 200L, 400L, 1000L, 2000L, 4000L, 10000L, 20000L, 40000L ,100000L, 200000L, 400000L };
 
-            Dictionary<ObscuredLong, ObscuredLong> dicCardSalary = new Dictionary<ObscuredLong, ObscuredLong>();
-            dicCardSalary.Add(10000L, 10000L);
-            dicCardSalary.Add(20000L, 30000L);
-            dicCardSalary.Add(50000L, 150000L);
-            dicCardSalary.Add(100000L, 500000L);
-            dicCardSalary.Add(200000L, 2000000L);
-            dicCardSalary.Add(500000L, 10000000L);
-            cardSalary = dicCardSalary;
+            cardSalary = new Dictionary<ObscuredLong, ObscuredLong>();
+            cardSalary.Add(10000L, 10000L);
+            cardSalary.Add(20000L, 30000L);
+            cardSalary.Add(50000L, 150000L);
+            cardSalary.Add(100000L, 500000L);
+            cardSalary.Add(200000L, 2000000L);
+            cardSalary.Add(500000L, 10000000L);
 
             // Maps a purchase id to its card value, which then keys into cardSalary.
-            Dictionary<string, ObscuredLong> idIAP2Value = new Dictionary<string, ObscuredLong>();
-            idIAP2Value.Add("10k", 10000L);
-            idIAP2Value.Add("20k", 20000L);
-            idIAP2Value.Add("50k", 50000L);
-            idIAP2Value.Add("100k", 100000L);
-            idIAP2Value.Add("200k", 200000L);
-            idIAP2Value.Add("500k", 500000L);
-            _idIAP2Value = idIAP2Value;
+            _idIAP2Value = new Dictionary<string, ObscuredLong>();
+            _idIAP2Value.Add("10k", 10000L);
+            _idIAP2Value.Add("20k", 20000L);
+            _idIAP2Value.Add("50k", 50000L);
+            _idIAP2Value.Add("100k", 100000L);
+            _idIAP2Value.Add("200k", 200000L);
+            _idIAP2Value.Add("500k", 500000L);
         }
 
         public ObscuredLong DealerSalary { get { return GetSalaryDealer(); } }
@@ -54,10 +52,8 @@ namespace Config
         public ObscuredLong ThuongTetSalary
         {
             get {
-                // Random between twice and four times the video reward; the upper end is excluded
-                // by the long overload.
-                ObscuredLong sa = (long)UnityEngine.Random.Range((long)GetSalaryVideo() * 2L, (long)GetSalaryVideo() * 4L);
-                return sa;
+                // Random between twice and four times the video reward.
+                return (long)UnityEngine.Random.Range((long)GetSalaryVideo() * 2L, (long)GetSalaryVideo() * 4L);
             }
         }
 
