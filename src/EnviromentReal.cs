@@ -278,8 +278,8 @@ public class EnviromentReal : Enviroment
     protected override void TruTienCuocDauGame()
     {
         base.TruTienCuocDauGame();
-        // Mode 0 is the only one that writes the stake to the saved coins.
-        if ((int)_thongSoVanBai.KieuChoi == 0)
+        // Chuan is the only type that writes the stake to the saved coins.
+        if (_thongSoVanBai.KieuChoi == KieuChoi.Chuan)
         {
             UpdateXu();
         }
@@ -315,9 +315,9 @@ public class EnviromentReal : Enviroment
     protected override void TinhXu()
     {
         base.TinhXu();
-        if ((int)_thongSoVanBai.KieuChoi == 0)
+        if (_thongSoVanBai.KieuChoi == KieuChoi.Chuan)
         {
-            // Applies the negated change of player 0 to the in-memory coins in mode 0.
+            // Applies the negated change of player 0 to the in-memory coins in Chuan.
             _thongTinNguoiChoi[0].ThemXu(-soXuThayDoi[0]);
         }
     }
@@ -327,7 +327,7 @@ public class EnviromentReal : Enviroment
         Debug.Log("[THay Doi Xu] Nguoi choi thay doi xu: " + s[0]);
         // This reads the saved "kieuChoi" setting, not _thongSoVanBai.KieuChoi, so the two must
         // match for the save to happen.
-        if (ObscuredPrefs.GetInt("kieuChoi") == 0)
+        if (ObscuredPrefs.GetInt("kieuChoi") == (int)KieuChoi.Chuan)
         {
             // Adds player 0's change to the saved total and saves it before resyncing memory, so
             // the in-memory coins end up equal to the stored value.

@@ -56,7 +56,7 @@ public class FirstRun : MonoBehaviour {
 								Switcher.Set("cancelUpdate", true);
 								// Quiets the prompt for the next 30 games, for example 12 played
 								// now means it returns after 42.
-								PlayerPrefs.SetInt("soVanUpdate", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SoVanDaChoi") + 30);
+								PlayerPrefs.SetInt("soVanUpdate", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SoVanDaChoi") + Const.SoVanBaiChoiDeReview);
 								PlayerPrefs.Save();
 								NhanThuongTet();
 							},

@@ -110,10 +110,10 @@ public class GameObjectManager : MonoBehaviour
         _endText.text = MellaTor.NgonNgu.NgonNguFactory.Instance.KetThuc;
         _choiTiepText.text = MellaTor.NgonNgu.NgonNguFactory.Instance.NewMatch;
         _autoHitText.text = MellaTor.NgonNgu.NgonNguFactory.Instance.AutoHit;
-        // Under the rule set stored as 1, the remaining-card counter starts at 36 instead of 52.
+        // Under the BaCao rule, the remaining-card counter starts at 36 instead of 52.
         // The counter only drives the label and hiding the deck; it does not limit which cards are
         // dealt.
-        if (ObscuredPrefs.GetInt("luatChoi") == 1)
+        if (ObscuredPrefs.GetInt("luatChoi") == (int)MellaTor.LuatChoi.BaCao)
         {
             _soBaiConLai = 36;
         }

@@ -31,8 +31,8 @@ public class HitCard
         x = x <= 10 ? x : 10;
         y = y <= 10 ? y : 10;
         z = z <= 10 ? z : 10;
-        // Under rule 1, a total of exactly 20 scores 10 rather than 0.
-        if (ObscuredPrefs.GetInt("luatChoi") == 1 && x + y + z == 20)
+        // Under BaCao, a total of exactly 20 scores 10 rather than 0.
+        if (ObscuredPrefs.GetInt("luatChoi") == (int)MellaTor.LuatChoi.BaCao && x + y + z == 20)
         {
             return 10;
         }

@@ -116,9 +116,9 @@ namespace MellaTor
         {
             int maxCard = 52;
 
-            // A stored "luatChoi" of 1 selects the short 36-card deck, with card values 0..35
+            // A stored "luatChoi" of BaCao selects the short 36-card deck, with card values 0..35
             // instead of 0..51.
-            if (ObscuredPrefs.GetInt("luatChoi") == 1)
+            if (ObscuredPrefs.GetInt("luatChoi") == (int)LuatChoi.BaCao)
             {
                 maxCard = 36;
             }
