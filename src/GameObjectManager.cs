@@ -67,7 +67,7 @@ public class GameObjectManager : MonoBehaviour
     private GameObject preTextInc;
     private int _soBaiConLai = 52;
     private Vector2 size;
-    private Sprite s;
+    private Sprite spriteLaBai;
     private RealPlay _context;
     private MatchState _matchState;
     private bool _isKetThuc = false;
@@ -92,7 +92,7 @@ public class GameObjectManager : MonoBehaviour
         // Every card is assumed to share the first card's size and sprite scale. Layout offsets
         // and the pixelsPerUnit conversion in DanhBai both rely on these two values.
         size = _boBaiObj[0].GetComponent<RectTransform>().sizeDelta;
-        s = _boBaiObj[0].GetComponent<Image>().sprite;
+        spriteLaBai = _boBaiObj[0].GetComponent<Image>().sprite;
 
         BatDauVanBai();
         SetupObjBegin();
@@ -131,12 +131,12 @@ public class GameObjectManager : MonoBehaviour
 
         foreach (Sprite sprite in Resources.LoadAll<Sprite>("Cards"))
         {
-            GameObject micGo = Instantiate(prfLaBai, _mainCanvas.transform);
-            micGo.transform.localScale = Vector3.one * 2;
-            micGo.transform.localPosition = _boBaiMiddle.transform.localPosition;
-            micGo.transform.GetComponent<Image>().sprite = sprite;
-            micGo.transform.SetAsFirstSibling();
-            _boBaiObj.Add(micGo);
+            GameObject laBai = Instantiate(prfLaBai, _mainCanvas.transform);
+            laBai.transform.localScale = Vector3.one * 2;
+            laBai.transform.localPosition = _boBaiMiddle.transform.localPosition;
+            laBai.transform.GetComponent<Image>().sprite = sprite;
+            laBai.transform.SetAsFirstSibling();
+            _boBaiObj.Add(laBai);
         }
     }
 
@@ -282,16 +282,16 @@ public class GameObjectManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Assumes t is in seat order and has no more entries than there are seats. Each IdAvt must be
-    /// a valid index into the avatar sprite array.
+    /// Assumes dsNguoiChoi is in seat order and has no more entries than there are seats. Each
+    /// IdAvt must be a valid index into the avatar sprite array.
     /// </summary>
-    public void SetupPlayerAvatar(List<ThongTinNguoiChoi> t)
+    public void SetupPlayerAvatar(List<ThongTinNguoiChoi> dsNguoiChoi)
     {
-        for (int i = 0; i < t.Count; i++)
+        for (int i = 0; i < dsNguoiChoi.Count; i++)
         {
-            _avatars[i].GetComponent<Image>().sprite = _avatarsSprites[t[i].IdAvt];
-            _nameTexts[i].text = t[i].Ten;
-            _xuTexts[i].text = Util.MoneyToString(t[i].SoXu);
+            _avatars[i].GetComponent<Image>().sprite = _avatarsSprites[dsNguoiChoi[i].IdAvt];
+            _nameTexts[i].text = dsNguoiChoi[i].Ten;
+            _xuTexts[i].text = Util.MoneyToString(dsNguoiChoi[i].SoXu);
         }
     }
 
@@ -423,32 +423,32 @@ public class GameObjectManager : MonoBehaviour
     /// </summary>
     public void HienBanTay(int indexPlayer, int laBai, Action anBai = null)
     {
-        GameObject thongBaoTrencBai = null;
+        GameObject thongBaoTrenBai = null;
         Vector3 scaleAnimate = Vector3.one;
         float y = -size.y / 2;
 
         if (laBai == -1)
         {
-            thongBaoTrencBai = _boBaiMiddle;
+            thongBaoTrenBai = _boBaiMiddle;
             scaleAnimate = Vector3.one;
             y = -size.y / 2;
         }
         else
         {
-            thongBaoTrencBai = _boBaiObj[laBai];
+            thongBaoTrenBai = _boBaiObj[laBai];
             scaleAnimate = Vector3.one / 2;
             y = -size.y / 4;
             // The previous hint's listener is removed first, so one tap runs anBai once. A null
             // anBai throws only when the card is clicked, not here.
             if (_laBaiAn != null)
                 _laBaiAn.GetComponent<Button>().onClick.RemoveListener(_anBaiListener);
-            _laBaiAn = thongBaoTrencBai;
+            _laBaiAn = thongBaoTrenBai;
             _anBaiListener = () => { anBai(); };
             _laBaiAn.GetComponent<Button>().onClick.AddListener(_anBaiListener);
         }
 
         GameObject prfAnimationHand = Resources.Load<GameObject>("Prefab/HandAnimate");
-        GameObject objAnimationHand = Instantiate(prfAnimationHand, thongBaoTrencBai.transform);
+        GameObject objAnimationHand = Instantiate(prfAnimationHand, thongBaoTrenBai.transform);
         objAnimationHand.transform.localPosition = new Vector3(0, y);
         objAnimationHand.transform.localScale = scaleAnimate;
         _danhSachBanTay.Add(objAnimationHand);
@@ -531,13 +531,13 @@ public class GameObjectManager : MonoBehaviour
             // Clears the hand-selection listeners so a played card can no longer be picked.
             _boBaiObj[lb].GetComponent<Button>().onClick.RemoveAllListeners();
             _boBaiObj[lb].transform.SetAsLastSibling();
-            Vector3 vector3 = _boBaiMiddle.transform.position - _boBaiObj[lb].transform.position;
+            Vector3 denBoBai = _boBaiMiddle.transform.position - _boBaiObj[lb].transform.position;
             // Moves the cards a fifth of the horizontal and about half the vertical distance
             // toward the deck. This keeps the trio near its owner's seat.
-            Vector3 translate1 = new Vector3(vector3.x / 5, vector3.y / 2.1f, 0);
+            Vector3 translate1 = new Vector3(denBoBai.x / 5, denBoBai.y / 2.1f, 0);
             // i − 1 gives −1, 0 and +1, which spaces the three cards 0.7 card-widths apart.
             // Dividing by pixelsPerUnit turns pixel width into world units.
-            Vector3 translate2 = new Vector3((size.x * (i - 1) * 0.7f) / s.pixelsPerUnit + dx, dy, 0);
+            Vector3 translate2 = new Vector3((size.x * (i - 1) * 0.7f) / spriteLaBai.pixelsPerUnit + dx, dy, 0);
 
             iTween.MoveTo(_boBaiObj[lb], _backCards[indexP].transform.position + translate1 + translate2,
             Const.ThoiGianPhatBai);
@@ -624,8 +624,8 @@ public class GameObjectManager : MonoBehaviour
                 text.GetComponent<Canvas>().overrideSorting = true;
                 text.GetComponent<Canvas>().sortingLayerName = "UI";
                 text.GetComponent<Canvas>().sortingOrder = 1;
-                Vector3 vector3 = _boBaiMiddle.transform.position - text.transform.position;
-                Vector3 translate1 = new Vector3(vector3.x / 5, vector3.y / 2, 0);
+                Vector3 denBoBai = _boBaiMiddle.transform.position - text.transform.position;
+                Vector3 translate1 = new Vector3(denBoBai.x / 5, denBoBai.y / 2, 0);
                 iTween.MoveTo(text, _backCards[i].transform.position + translate1, Const.ThoiGianPhatBai);
                 // At match end the labels are kept on screen. They are removed only through
                 // _listTextMoney.
@@ -895,9 +895,9 @@ public class GameObjectManager : MonoBehaviour
 
     private void BoiDenBaiDaDanh(int indexP)
     {
-        foreach (GameObject gameobject in _dsBaiDaDanh[indexP])
+        foreach (GameObject laBai in _dsBaiDaDanh[indexP])
         {
-            gameobject.GetComponent<Image>().color = Const.BoiDenLaBai_Nhat;
+            laBai.GetComponent<Image>().color = Const.BoiDenLaBai_Nhat;
         }
     }
 
@@ -943,11 +943,11 @@ public class GameObjectManager : MonoBehaviour
         {
             if (_listTextParticle[i] != null && _listTextParticle[i].GetComponent<Text>() != null)
             {
-                GameObject gameObject = _listTextParticle[i];
+                GameObject text = _listTextParticle[i];
                 // Removing shifts the next item into slot i, so i-- rechecks that slot. Only
                 // objects with a Text component are removed.
-                _listTextParticle.Remove(gameObject);
-                Destroy(gameObject);
+                _listTextParticle.Remove(text);
+                Destroy(text);
                 i--;
             }
         }

@@ -130,9 +130,9 @@ public class HuanChuong : MonoBehaviour {
         }
 	}
 
-	void ShowThongTin(MedalType temp)
+	void ShowThongTin(MedalType m)
 	{
-		NotiBoard.OpenNoti("<b>" + MedalTypeName(temp)+"</b> "+ MedalTypeInfo(temp) +  "\n" + NgonNguFactory.Instance.Requirement + ": " + MedalTypeRequirement(temp) +" <b>\n(" + NgonNguFactory.Instance.Awarded + ")</b>",NgonNguFactory.Instance.Medal, null);
+		NotiBoard.OpenNoti("<b>" + MedalTypeName(m)+"</b> "+ MedalTypeInfo(m) +  "\n" + NgonNguFactory.Instance.Requirement + ": " + MedalTypeRequirement(m) +" <b>\n(" + NgonNguFactory.Instance.Awarded + ")</b>",NgonNguFactory.Instance.Medal, null);
 	}
 
 	

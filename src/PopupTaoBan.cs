@@ -116,7 +116,7 @@ public class PopupTaoBan : MonoBehaviour {
 		UpdateMucCuoc ();
 	}
 
-	public void UpdateLuatChoi(int kc){
+	public void UpdateLuatChoi(int luatChoi){
 		// The BaCao rule forces BaTien off and locks the toggle.
 		if (LuatChoiDropDown.value == (int)LuatChoi.BaCao) {
 			BaTien.isOn = false;
@@ -130,7 +130,7 @@ public class PopupTaoBan : MonoBehaviour {
 			}	
 		}	
 
-		ObscuredPrefs.SetInt ("luatChoi", kc);
+		ObscuredPrefs.SetInt ("luatChoi", luatChoi);
 		ObscuredPrefs.Save();
 		// Persist both toggles after the forced changes above, or the saved flags would disagree
 		// with the UI.
